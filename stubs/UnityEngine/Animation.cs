@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default, Once, Loop, PingPong, ClampForever }
+    public enum WrapMode { Default, ClampForever }
 
-    public enum PlayMode { StopSameLayer, StopAll }
+    public enum PlayMode { StopAll }
 
     /// <summary>
     /// A blank placeholder clip of length 1 s.
