@@ -30,6 +30,7 @@ namespace UnityEngine
             time = 0;
             frameCount = 0;
             Time.timeScale = 1f;
+            // Twice, so that no key was held in the frame before either.
             Input.Hold(new KeyCode[0]);
             Input.Hold(new KeyCode[0]);
             Random.InitState(0);
@@ -43,6 +44,7 @@ namespace UnityEngine
         /// </summary>
         public static void Step(params KeyCode[] held)
         {
+            // A load that the host asked for between frames.
             SceneManagement.SceneManager.LoadPending();
             frameCount++;
             time += Time.deltaTime;
