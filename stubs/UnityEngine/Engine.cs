@@ -113,7 +113,7 @@ namespace UnityEngine
 
         static void DestroyNow(Object target)
         {
-            if (target.destroyed) { return; }
+            if (target.destroyed || target is Transform) { return; }
             if (target is GameObject go)
             {
                 foreach (var child in go.transform.children.ToArray()) { DestroyNow(child.gameObject); }
@@ -121,25 +121,16 @@ namespace UnityEngine
                 foreach (var component in go.components) { component.destroyed = true; }
                 objects.Remove(go);
             }
-            else if (target is Component component && !(target is Transform))
+            else if (target is Component component)
             {
                 component.gameObject.components.Remove(component);
-            }
-            else if (target is Transform)
-            {
-                return;
             }
             target.destroyed = true;
         }
 
         internal static void Clear()
         {
-            foreach (var go in objects)
-            {
-                go.destroyed = true;
-                foreach (var component in go.components) { component.destroyed = true; }
-            }
-            objects.Clear();
+            foreach (var go in objects.ToArray()) { DestroyNow(go); }
             destroys.Clear();
         }
 
