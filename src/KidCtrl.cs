@@ -42,6 +42,7 @@ public class KidCtrl : MonoBehaviour
     public bool AttackAfter;
     public bool DashAttack;
     KeyCode Attack_Key, Jump_Key;
+    bool AttackKeyDown, JumpKeyDown, FixedStepRan;
     GameData GameData;
 
     void Awake()
@@ -74,6 +75,10 @@ public class KidCtrl : MonoBehaviour
 
     void Update()
     {
+        // Key-down lasts one frame; when no fixed step ran in this frame, it is kept for the next.
+        if (!FixedStepRan && Input.GetKeyDown(Attack_Key)) { AttackKeyDown = true; }
+        if (!FixedStepRan && Input.GetKeyDown(Jump_Key)) { JumpKeyDown = true; }
+        FixedStepRan = false;
         KidAttack();
         KidAnim();
         AttackAnim();
@@ -99,10 +104,15 @@ public class KidCtrl : MonoBehaviour
     {
         // Once dead, no movement, dash or input buffering runs.
         if (AnimLV == 100) { return; }
+        if (Input.GetKeyDown(Attack_Key)) { AttackKeyDown = true; }
+        if (Input.GetKeyDown(Jump_Key)) { JumpKeyDown = true; }
         UnderAnim();
         MovementX();
         MovementY();
         AiCtrl();
+        AttackKeyDown = false;
+        JumpKeyDown = false;
+        FixedStepRan = true;
     }
 
     void BeAttacked()
@@ -281,7 +291,7 @@ public class KidCtrl : MonoBehaviour
         if (AnimLV >= 10) { return; }
         if (StopPlayOn) { return; }
         // AiAnimLV 20 is a buffered jump, which fires while jump or down is still held.
-        if ((Input.GetKeyDown(Jump_Key) || (AiAnimLV == 20 && (Input.GetKey(Jump_Key) || Input.GetKey(KeyCode.DownArrow)))) && IsGround)
+        if ((JumpKeyDown || (AiAnimLV == 20 && (Input.GetKey(Jump_Key) || Input.GetKey(KeyCode.DownArrow)))) && IsGround)
         {
             // Jump while crouching starts a dash; a finished clamped dash clip must be rewound to
             // play again.
@@ -612,8 +622,9 @@ public class KidCtrl : MonoBehaviour
         RaycastHit2D hitR1 = Physics2D.Raycast(GroundRay01, Vector2.down, distance, groundLayer);  //射線
         RaycastHit2D hitR2 = Physics2D.Raycast(GroundRay02, Vector2.down, distance, groundLayer);  //射線
 
-        GroundHight.x = GroundRay01.y - hitR1.point.y;
-        GroundHight.y = GroundRay02.y - hitR2.point.y;
+        // A ray that hits nothing leaves that foot out of reach of the ground.
+        GroundHight.x = hitR1 ? GroundRay01.y - hitR1.point.y : Mathf.Infinity;
+        GroundHight.y = hitR2 ? GroundRay02.y - hitR2.point.y : Mathf.Infinity;
 
         // Either foot within 0.025 of the hit point counts as grounded.
         if (GroundHight.x < 0.025 || GroundHight.y < 0.025) //離地高度
@@ -736,11 +747,11 @@ public class KidCtrl : MonoBehaviour
             if (playerAnimation["attack"].normalizedTime > 0.35f || playerAnimation["attack_under"].normalizedTime > 0.35f || playerAnimation["attack_jump"].normalizedTime > 0.35f ||
                playerAnimation["dash"].normalizedTime > 0.35f)
             {
-                if (Input.GetKeyDown(Attack_Key))
+                if (AttackKeyDown)
                 {
                     AiAnimLV = 10;
                 }
-                else if (Input.GetKeyDown(Jump_Key))
+                else if (JumpKeyDown)
                 {
                     AiAnimLV = 20;
                 }

@@ -65,7 +65,7 @@ public class KidSlash : MonoBehaviour
 
                 // Cutoff rises 2.5 per second; once the next step would reach 0.5 it jumps to 1.
                 // At factor 1 this takes about 0.2 s.
-                if ((AlphaCutoff + 2.5f * Time.deltaTime) * (kidCtrl.AttackSpeed / 1.75f) < 0.5f)
+                if (AlphaCutoff + 2.5f * Time.deltaTime * (kidCtrl.AttackSpeed / 1.75f) < 0.5f)
                 {
                     AlphaCutoff += 2.5f * Time.deltaTime * (kidCtrl.AttackSpeed / 1.75f);
                 }
@@ -86,6 +86,8 @@ public class KidSlash : MonoBehaviour
         {
             if (NowSlash != null)
             {
+                // The material copy made for the renderer is not removed with the object.
+                Destroy(SlashMaterial);
                 Destroy(NowSlash);
             }
         }

@@ -63,6 +63,28 @@ public class PlayerTests : EngineTest
         Assert.Empty(Copies(kid.FloorDust));
     }
 
+    [Fact]
+    public void JumpTappedBetweenFixedStepsStillJumps()
+    {
+        Steps(3);
+        // At half speed a fixed step runs every other frame; this tap falls between two.
+        Time.timeScale = 0.5f;
+        Steps(1, KeyCode.X);
+        Steps(4);
+        Assert.False(kid.IsGround);
+        Assert.True(kid.transform.position.y > 0f);
+    }
+
+    [Fact]
+    public void FallingBelowZeroWithNoGroundUnderIsNotGround()
+    {
+        kid.transform.position = new Vector3(25f, 0f, 0f);
+        Steps(10);
+        Steps(1, KeyCode.X);
+        Assert.False(kid.IsGround);
+        Assert.True(body.velocity.y < 0f);
+    }
+
     [Theory]
     [InlineData(false, 0)]
     [InlineData(true, 2)]

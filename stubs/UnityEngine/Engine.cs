@@ -12,6 +12,7 @@ namespace UnityEngine
         static readonly List<(Object target, double due)> destroys = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static double time;
+        static double fixedTime;
 
         public static int frameCount { get; private set; }
 
@@ -28,6 +29,7 @@ namespace UnityEngine
             Clear();
             SceneManagement.SceneManager.Reset();
             time = 0;
+            fixedTime = 0;
             frameCount = 0;
             Time.timeScale = 1f;
             // Twice, so that no key was held in the frame before either.
@@ -57,8 +59,14 @@ namespace UnityEngine
             {
                 if (m.awoken && !m.started && m.enabled) { m.started = true; Call(m, "Start"); }
             }
-            Run("FixedUpdate");
-            foreach (var body in Each<Rigidbody2D>()) { body.Simulate(Time.deltaTime); }
+            // Fixed steps of 0.02 s of scaled time, as many as this frame's time reaches: one a frame
+            // at timeScale 1, only every other frame at 0.5, none while time stands still.
+            while (fixedTime + 0.02f <= time + 1e-6)
+            {
+                fixedTime += 0.02f;
+                Run("FixedUpdate");
+                foreach (var body in Each<Rigidbody2D>()) { body.Simulate(0.02f); }
+            }
             Run("Update");
             foreach (var animation in Each<Animation>()) { animation.Advance(Time.deltaTime); }
             foreach (var animator in Each<Animator>()) { animator.Advance(Time.deltaTime); }

@@ -107,6 +107,8 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Infinity = float.PositiveInfinity;
+
         public static float Floor(float f) => (float)Math.Floor(f);
     }
 }

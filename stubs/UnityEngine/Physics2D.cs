@@ -50,6 +50,12 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Vector2 point;
+        internal bool found;
+
+        /// <summary>
+        /// True when the ray hit a collider.
+        /// </summary>
+        public static implicit operator bool(RaycastHit2D hit) => hit.found;
     }
 
     public static class Physics2D
@@ -73,6 +79,7 @@ namespace UnityEngine
                 }
                 nearest = enter;
                 hit.point = origin + direction * enter;
+                hit.found = true;
             }
             return hit;
         }
