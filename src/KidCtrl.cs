@@ -69,7 +69,7 @@ public class KidCtrl : MonoBehaviour
         HpSystem = GetComponent<HpSystem>();
         // Speeds and wrap modes must be set before the first CrossFade, or the clamped clips would
         // play with default settings.
-        AnimeSitting();
+        AnimeSetting();
         KidAnim();
     }
 
@@ -96,7 +96,7 @@ public class KidCtrl : MonoBehaviour
         // Reapplies all clip settings when AttackSpeed is changed at runtime.
         if (playerAnimation["attack"].speed != AttackSpeed)
         {
-            AnimeSitting();
+            AnimeSetting();
         }
     }
 
@@ -687,7 +687,7 @@ public class KidCtrl : MonoBehaviour
         }
     }
 
-    void AnimeSitting() //設定Animation
+    void AnimeSetting() //設定Animation
     {
         playerAnimation["idle"].speed = 0.75f;
         playerAnimation["under"].speed = 0.75f;
